@@ -166,13 +166,12 @@ namespace AddressBook_mvc3_jQuery.Controllers
         {
             City c = new City {
                 CityNo = 0,
-                CountryNo = 0,
+                CountryNo = countryNo,
                 CityName = ""
 
                           };
 
-            // countryNo is not used here. A new city's form starts with CountryNo 0, so the
-            // country has to come from the posted form.
+            // A new city's form starts with the chosen country's number.
             if (cityNo > 0)
                 c = Repository.GetCityList().Where(x => x.CityNo == cityNo).FirstOrDefault();
 

@@ -1,0 +1,1 @@
+<%@ Application Inherits="AddressBook_mvc3_jQuery.MvcApplication" Language="C#" %>
