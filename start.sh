@@ -14,7 +14,7 @@ http { access_log off; server { listen 127.0.0.1:$P; root $PWD/src; location / {
 END
 fastcgi-mono-server4 /applications=/:$PWD/src /socket=tcp:127.0.0.1:$((P + 1)) & f=$!
 nginx -c $d/nginx.conf & n=$!
-trap 'kill $f $n' EXIT
+trap 'kill $f $n; wait' EXIT
 if [ "$1" = test ]; then
   for i in $(seq 60); do curl -sf -o /dev/null http://127.0.0.1:$P/ && break; sleep 2; done
   SITE_URL=http://127.0.0.1:$P/ dotnet test tests
