@@ -37,8 +37,9 @@ public class CountryTests
     [Fact]
     public void CountryListShowsSeededCountries()
     {
-        Assert.Contains("<tr id=\"country_1\">", Html("Country/GetCountryList"));
-        Assert.Contains(">Germany</a>", Html("Country/GetCountryList"));
+        string html = Html("Country/GetCountryList");
+        Assert.Contains("<tr id=\"country_1\">", html);
+        Assert.Contains(">Germany</a>", html);
     }
 
     [Fact]
