@@ -25,9 +25,7 @@ namespace AddressBook_mvc3_jQuery.Controllers
 
             // The list goes back as rendered HTML inside JSON, and AllowGet is needed because this
             // action answers GET requests.
-            JsonResult jr = this.Json(new { html = RenderLib.RenderPartialView(this, "CountryList", countries), Success = "OK" }, JsonRequestBehavior.AllowGet);
-
-            return jr;
+            return this.Json(new { html = RenderLib.RenderPartialView(this, "CountryList", countries), Success = "OK" }, JsonRequestBehavior.AllowGet);
 
         }
 
@@ -37,9 +35,7 @@ namespace AddressBook_mvc3_jQuery.Controllers
             // The full city list is filtered in memory by country. An unknown countryNo gives an
             // empty list, which still renders and returns Success = "OK".
             List<City> cities = Repository.GetCityList().Where(x => x.CountryNo == countryNo).ToList();
-            JsonResult jr = this.Json(new { html = RenderLib.RenderPartialView(this, "CityList", cities), Success = "OK" }, JsonRequestBehavior.AllowGet);
-
-            return jr;
+            return this.Json(new { html = RenderLib.RenderPartialView(this, "CityList", cities), Success = "OK" }, JsonRequestBehavior.AllowGet);
 
         }
 
