@@ -124,11 +124,11 @@ namespace AddressBook_mvc3_jQuery.Controllers
                 {
 
                     //Bu ülkeye ait adreslerde kayıt var mı?
-                    int addresCount = Repository.GetAddressList().Where(x => x.CountryNo == country.CountryNo).Count();
+                    int addressCount = Repository.GetAddressList().Where(x => x.CountryNo == country.CountryNo).Count();
 
                     // A country still used by any address is kept. A later address added with this
                     // number would otherwise point to no country.
-                    if (addresCount == 0)
+                    if (addressCount == 0)
                     {
                         //country listeden siliniyor.
                         Repository.GetCountryList().Remove(country);
@@ -238,11 +238,11 @@ namespace AddressBook_mvc3_jQuery.Controllers
                 if (city != null)
                 {
                     //Bu şehre ait adreslerde kayıt var mı?
-                    int addresCount = Repository.GetAddressList().Where(x => x.CityNo == city.CityNo).Count();
+                    int addressCount = Repository.GetAddressList().Where(x => x.CityNo == city.CityNo).Count();
 
                     // A city still used by any address is kept, for the same reason as countries.
                     // Only addresses are counted here, not the country the city belongs to.
-                    if (addresCount == 0)
+                    if (addressCount == 0)
                     {
                         //city listeden siliniyor.
                         Repository.GetCityList().Remove(city);
